@@ -865,13 +865,7 @@ namespace funnel
                                     tube3.ToList()[tube3.Count() - 1].ballColor == color[k] &&
                                     tube3.ToList()[tube3.Count() - 2].ballColor == color[k])
                                 {
-                                    // This branch lowers pinMax twice for a single clear, while
-                                    // the other branches lower it once.
                                     tube2.ToList()[0].isVisible = false;
-                                    if (GameplayScreen.pinMax[k] > 0)
-                                    {
-                                        GameplayScreen.pinMax[k] += -1;
-                                    }
                                     TubesToCheck[k] = TubesToCheck[k].Where(n => n != tube2.ToList()[0]).ToList();
 
                                     tube2.ToList()[1].isVisible = false;

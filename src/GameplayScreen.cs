@@ -195,6 +195,11 @@ namespace funnel
             set { score = value; }
         }
 
+        public static int Level
+        {
+            get { return level; }
+        }
+
         public static int Doubler
         {
             get { return doubler; }
