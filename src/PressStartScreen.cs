@@ -34,7 +34,8 @@ namespace funnel
                 {
                     // Saves go under the user's local data folder, one folder per container.
                     Global.SaveDevice = new EasyStorage.FolderSaveDevice(Path.Combine(
-                        Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "funnel"));
+                        Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData,
+                        Environment.SpecialFolderOption.Create), "funnel"));
                     Global.hasCheckedDevice = true;
                 }
 

@@ -44,10 +44,11 @@ namespace funnel.Tests
         public readonly ScriptedInput Input = new ScriptedInput();
         public readonly string SaveRoot;
         public bool Exited;
+        static readonly System.Collections.Generic.List<Game1> Finished = new System.Collections.Generic.List<Game1>();
 
-        public Harness(bool trial = true)
+        public Harness(bool trial = true, string saveRoot = null)
         {
-            SaveRoot = Path.Combine(Path.GetTempPath(), "funnel-tests-" + Guid.NewGuid().ToString("N"));
+            SaveRoot = saveRoot ?? Path.Combine(Path.GetTempPath(), "funnel-tests-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", SaveRoot);
             Guide.IsTrialMode = trial;
             Global.SaveDevice = null;
@@ -65,6 +66,16 @@ namespace funnel.Tests
         public string SaveFile(string name)
         {
             return Path.Combine(SaveRoot, "funnel", Global.containerName, name);
+        }
+
+        /// <summary>
+        /// Waits for a background save to put the file in place and reads its lines.
+        /// </summary>
+        public string[] WaitForSave(string name)
+        {
+            for (int i = 0; i < 100 && !File.Exists(SaveFile(name)); i++)
+                System.Threading.Thread.Sleep(20);
+            return File.ReadAllLines(SaveFile(name));
         }
 
         public void Frame(int count = 1)
@@ -143,20 +154,40 @@ namespace funnel.Tests
             WaitFor<InstructionScreen>();
             Tap(Buttons.B);
             RunUntil(() => Top is GameplayScreen);
+            Frame();
             return (GameplayScreen)Top;
         }
 
         /// <summary>
-        /// Draws the screens as the game does and reads the picture back.
+        /// Draws the screens as the game does and reads part of the picture back.
         /// </summary>
-        public Color Pixel(int x, int y)
+        public Color[] Picture(Rectangle area)
         {
             GraphicsDevice device = Game.GraphicsDevice;
             device.Clear(Color.Black);
             Manager.Draw(new GameTime());
-            Color[] pixel = new Color[1];
-            device.GetBackBufferData(new Rectangle(x, y, 1, 1), pixel, 0, 1);
-            return pixel[0];
+            Color[] pixels = new Color[area.Width * area.Height];
+            device.GetBackBufferData(area, pixels, 0, pixels.Length);
+            return pixels;
+        }
+
+        public Color Pixel(int x, int y)
+        {
+            return Picture(new Rectangle(x, y, 1, 1))[0];
+        }
+
+        /// <summary>
+        /// Steers the catcher with the d-pad until its left edge is near x.
+        /// </summary>
+        public void SteerCatcherTo(float x)
+        {
+            for (int i = 0; i < 200 && Math.Abs(GameplayScreen.CatchFunnelPos.X - x) > 8; i++)
+            {
+                Hold(GameplayScreen.CatchFunnelPos.X < x ? Buttons.DPadRight : Buttons.DPadLeft);
+                Frame();
+            }
+            Hold();
+            Frame();
         }
 
         public static T Get<T>(object target, string field)
@@ -169,14 +200,26 @@ namespace funnel.Tests
             return (T)type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
         }
 
+        public static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+        }
+
         public static void SetStatic(Type type, string field, object value)
         {
             type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
         }
 
+        /// <summary>
+        /// Unloads the screens (the game's shared lists empty with them). The game itself is not
+        /// disposed, since MonoGame's audio does not start again in the same process once it is,
+        /// and is kept from the finalizer, which would free its graphics off their thread.
+        /// </summary>
         public void Dispose()
         {
-            Game.Dispose();
+            Finished.Add(Game);
+            foreach (GameScreen screen in Manager.GetScreens())
+                Manager.RemoveScreen(screen);
         }
     }
 }
