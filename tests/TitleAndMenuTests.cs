@@ -62,7 +62,10 @@ namespace funnel.Tests
                 h.Tap(Buttons.DPadUp);
                 AssertPointerAt(h, 3, 4);
 
-                h.Tap(Buttons.DPadDown);
+                h.Hold(new Vector2(0, -1), Vector2.Zero);
+                h.Frame();
+                h.Hold();
+                h.Frame();
                 AssertPointerAt(h, 0, 4);
             }
         }
