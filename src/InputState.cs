@@ -42,7 +42,7 @@ namespace funnel
         /// A key newly pressed by the controlling player, or by any player when it is null;
         /// playerIndex tells who pressed it.
         /// </summary>
-        public bool IsNewKeyPress(Keys key, PlayerIndex? controllingPlayer, out PlayerIndex playerIndex)
+        bool IsNewKeyPress(Keys key, PlayerIndex? controllingPlayer, out PlayerIndex playerIndex)
         {
             for (int i = 0; i < MaxInputs; i++)
             {
@@ -58,7 +58,7 @@ namespace funnel
         /// <summary>
         /// A button newly pressed by the controlling player, or by any player when it is null.
         /// </summary>
-        public bool IsNewButtonPress(Buttons button, PlayerIndex? controllingPlayer, out PlayerIndex playerIndex)
+        bool IsNewButtonPress(Buttons button, PlayerIndex? controllingPlayer, out PlayerIndex playerIndex)
         {
             for (int i = 0; i < MaxInputs; i++)
             {

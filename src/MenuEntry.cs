@@ -11,11 +11,11 @@ namespace funnel
     /// </summary>
     class MenuEntry
     {
-        string text;
-
+        /// <summary>
+        /// The entries are drawn from their textures only; the text is not shown.
+        /// </summary>
         public MenuEntry(string text)
         {
-            this.text = text;
         }
 
         public Texture2D Texture { get; set; }

@@ -14,16 +14,16 @@ namespace funnel
     {
         List<MenuEntry> menuEntries = new List<MenuEntry>();
         int selectedEntry = 0;
-        string menuTitle;
 
         protected Texture2D mPointer;
         protected Vector2 pointerPosition;
         protected Rectangle pointerRec;
 
+        /// <summary>
+        /// The menus have no title of their own to show.
+        /// </summary>
         public MenuScreen(string menuTitle)
         {
-            this.menuTitle = menuTitle;
-
             TransitionOnTime = TimeSpan.FromSeconds(0.5);
             TransitionOffTime = TimeSpan.FromSeconds(0.5);
         }
