@@ -86,13 +86,16 @@ namespace funnel.Tests
                 h.Hold();
                 h.RunUntil(() => h.Top is GameplayScreen);
 
-                var game = h.WaitFor<GameplayScreen>();
+                // Play runs while the screen comes on, which takes real time: check the start first.
+                var game = (GameplayScreen)h.Top;
+                h.Frame(2);
                 Assert.Equal(0, GameplayScreen.Score);
                 Assert.Equal(1, GameplayScreen.Level);
                 Ball ball = Assert.Single(Balls(game));
                 float y = ball.BallPosition.Y;
-                h.Frame(3);
+                h.Frame(20);
                 Assert.True(ball.BallPosition.Y > y);
+                h.WaitFor<GameplayScreen>();
                 Assert.Equal(Panel, h.Pixel(2, 2));
                 Assert.Equal(GameBackground, h.Pixel(780, 300));
             }
@@ -391,7 +394,7 @@ namespace funnel.Tests
                 h.Tap(Buttons.Start);
                 h.WaitFor<PauseMenuScreen>();
 
-                Ball ball = Balls(game)[0];
+                Ball ball = Falling(game);
                 float y = ball.BallPosition.Y;
                 h.Frame(40);
                 Assert.Equal(y, ball.BallPosition.Y);
@@ -400,7 +403,7 @@ namespace funnel.Tests
 
                 h.Tap(Buttons.A);
                 h.RunUntil(() => h.Top == game);
-                h.Frame(3);
+                h.Frame(20);
                 Assert.True(ball.BallPosition.Y > y);
             }
         }
