@@ -195,11 +195,6 @@ namespace funnel
             set { score = value; }
         }
 
-        public static int Level
-        {
-            get { return level; }
-        }
-
         public static int Doubler
         {
             get { return doubler; }

@@ -4,8 +4,8 @@ using Microsoft.Xna.Framework.Graphics;
 namespace funnel
 {
     /// <summary>
-    /// The end of a game over the dimmed last frame: the final score and level, then play again
-    /// (a new game through the slow loading screen) or main menu, which cancel also chooses.
+    /// The end of a game over the dimmed last frame: play again (a new game through the slow
+    /// loading screen) or main menu, which cancel also chooses.
     /// </summary>
     class endGameScreen : MenuScreen
     {
@@ -49,19 +49,6 @@ namespace funnel
         protected override void OnCancel(PlayerIndex playerIndex)
         {
             MainMenuEntrySelected(this, new PlayerIndexEventArgs(playerIndex));
-        }
-
-        public override void Draw(GameTime gameTime)
-        {
-            SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
-            Color color = Color.White * TransitionAlpha;
-
-            spriteBatch.Begin();
-            spriteBatch.DrawString(ScreenManager.Font, "Score: " + GameplayScreen.Score, new Vector2(280, 60), color);
-            spriteBatch.DrawString(ScreenManager.Font, "Level: " + GameplayScreen.Level, new Vector2(280, 100), color);
-            spriteBatch.End();
-
-            base.Draw(gameTime);
         }
     }
 }

@@ -90,7 +90,7 @@ namespace funnel.Tests
                 var game = (GameplayScreen)h.Top;
                 h.Frame(2);
                 Assert.Equal(0, GameplayScreen.Score);
-                Assert.Equal(1, GameplayScreen.Level);
+                Assert.Equal(1, Harness.GetStatic<int>(typeof(GameplayScreen), "level"));
                 Ball ball = Assert.Single(Balls(game));
                 float y = ball.BallPosition.Y;
                 h.Frame(20);
@@ -220,7 +220,7 @@ namespace funnel.Tests
 
                 h.Frame();
 
-                Assert.Equal(2, GameplayScreen.Level);
+                Assert.Equal(2, Harness.GetStatic<int>(typeof(GameplayScreen), "level"));
                 Assert.All(GameplayScreen.pinMax, pins => Assert.Equal(1, pins));
                 Assert.Equal(0.7f, Ball.BallSpeed, 3);
                 Assert.Equal(1.55f, Ball.MaxSpeed, 3);
