@@ -781,7 +781,7 @@ delegate(System.IO.Stream stream)
                         if (level == 9 || level == 19)
                         {
                             Ball.BallSpeed = 0.5f;
-                            Ball.AdSpeed = .0075f;
+                            Ball.AdSpeed = .0125f;
                             Ball.MaxSpeed = 1.5f;
 
                         }

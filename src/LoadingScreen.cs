@@ -206,18 +206,18 @@ namespace funnel
                 // Draw the text.
                 spriteBatch.Begin();
                 // The background goes first so that the text and balls are drawn over it.
-                spriteBatch.Draw(bg, bgPos, Color.White);
+                spriteBatch.Draw(bg, bgPos, color);
                 spriteBatch.DrawString(font, message, loadTextPosition,
-                                       Color.White, 0, textOrigin, scale, SpriteEffects.None, 0);
+                                       color, 0, textOrigin, scale, SpriteEffects.None, 0);
 
                 if (Guide.IsTrialMode)
                     spriteBatch.DrawString(font, message2, messageTextPosition,
-                                       Color.White, 0, textOrigin, scale, SpriteEffects.None, 0);
+                                       color, 0, textOrigin, scale, SpriteEffects.None, 0);
 
-                spriteBatch.Draw(rball, rPosition, Color.Red);
-                spriteBatch.Draw(gball, gPosition, Color.Green);
-                spriteBatch.Draw(bball, bPosition, Color.Blue);
-                spriteBatch.Draw(yball, yPosition, Color.Yellow);
+                spriteBatch.Draw(rball, rPosition, Color.Red * TransitionAlpha);
+                spriteBatch.Draw(gball, gPosition, Color.Green * TransitionAlpha);
+                spriteBatch.Draw(bball, bPosition, Color.Blue * TransitionAlpha);
+                spriteBatch.Draw(yball, yPosition, Color.Yellow * TransitionAlpha);
                 spriteBatch.End();
 
             }
