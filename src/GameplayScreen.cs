@@ -1032,7 +1032,7 @@ delegate(System.IO.Stream stream)
                                 gameBalls[n].BallPosition.X <= catchFunnelPos.X + catchFunnel.Width - 5)
                             {
                                 if (gameBalls[n].BallPosition.Y >= catchFunnelPos.Y - 20 &&
-                                    gameBalls[n].BallPosition.Y <= catchFunnelPos.Y + (timeTilNextpower + 0))
+                                    gameBalls[n].BallPosition.Y <= catchFunnelPos.Y + 10)
                                 {
                                   // A ball can be caught at most twice; past that, touching the
                                   // catcher only makes the gamepad vibrate.
@@ -1336,7 +1336,7 @@ delegate(System.IO.Stream stream)
                                 // Starts the 10-second power window; when timeRemaining reaches 0
                                 // the doubler, one-colour power and power icon are reset and a new
                                 // power may spawn.
-                                timeRemaining = 10.0f;
+                                timeRemaining = timeTilNextpower;
                             }
                             // Queued replacement balls get the single-colour power's colour while
                             // that power is active.
@@ -1474,7 +1474,7 @@ delegate(System.IO.Stream stream)
             }
             // Catcher speed is 10 times the ball speed cap, e.g. 15 pixels per frame at MaxSpeed
             // 1.5.
-            catchFunnelPos +=  moveOffset*(timeTilNextpower*Ball.MaxSpeed);
+            catchFunnelPos +=  moveOffset*(10*Ball.MaxSpeed);
 
             tempPos = catchFunnelPos;
 
