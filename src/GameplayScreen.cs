@@ -787,7 +787,7 @@ delegate(System.IO.Stream stream)
                         }
                         // Halves the speed but never below 0.5, e.g. 1.4 becomes 0.7 and 0.8
                         // becomes 0.5.
-                        Ball.BallSpeed = (float)Math.Max(0.5f, (Ball.BallSpeed - (Ball.BallSpeed * 0.5f)));                //prevent negative values
+                        Ball.BallSpeed = Math.Max(0.5f, (Ball.BallSpeed - (Ball.BallSpeed * 0.5f)));                //prevent negative values
                         if (OptionsMenuScreen.getSoundFx() == true)
                         {
                             levelUp.playSoundFx();
@@ -1048,7 +1048,7 @@ delegate(System.IO.Stream stream)
                                          }
                                          if (gameBalls[n].IsPower == 2)
                                          {
-                                             Ball.BallSpeed = (float)Math.Max(0.5f, (Ball.BallSpeed - (Ball.BallSpeed * 0.5f)));           //prevent negative values;
+                                             Ball.BallSpeed = Math.Max(0.5f, (Ball.BallSpeed - (Ball.BallSpeed * 0.5f)));           //prevent negative values;
                                              powerToDraw = gameBalls[n].IsPower;
                                              gameBalls[n].IsVisible = false;
                                          }
@@ -1870,8 +1870,8 @@ delegate(System.IO.Stream stream)
 
           // Centres the text in its panel by half its measured width, e.g. a 40 pixel string in a
           // 100 pixel panel starts 30 pixels in.
-          timePos.X = time360Pos.X + (time360.Width / 2) - (float)(0.5 * (int)gameFont.MeasureString(timeConvert.ToString()).X);
-          timePos.Y = time360Pos.Y + (float)(0.5 * ((int)gameFont.MeasureString(timeConvert.ToString()).Y - 4));
+          timePos.X = time360Pos.X + (time360.Width / 2) - (float)(0.5 * (int)gameFont.MeasureString(timeConvert).X);
+          timePos.Y = time360Pos.Y + (float)(0.5 * ((int)gameFont.MeasureString(timeConvert).Y - 4));
           scorePos.X = score360Pos.X + (score360.Width / 2) - (float)(0.5 * (int)gameFont.MeasureString(score.ToString()).X);
           scorePos.Y = score360Pos.Y + (float)(0.5 * ((int)gameFont.MeasureString(score.ToString()).Y - 4));
           levelPos.X = level360Pos.X + (level360.Width / 2) - (float)(0.5 * (int)gameFont.MeasureString(level.ToString()).X);
