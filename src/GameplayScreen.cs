@@ -1422,10 +1422,7 @@ delegate(System.IO.Stream stream)
             // Look up inputs for the active player profile.
             int playerIndex = (int)ControllingPlayer.Value;
 
-            KeyboardState keyboardState = input.CurrentKeyboardStates[playerIndex];
-            KeyboardState lastKeyboardState = input.LastKeyboardStates[playerIndex];
             GamePadState gamePadState = input.CurrentGamePadStates[playerIndex];
-            GamePadState lastGamePadState = input.LastGamePadStates[playerIndex];
 
             // The game pauses either if the user presses the pause button, or if
             // they unplug the active gamepad. This requires us to keep track of
@@ -1854,12 +1851,6 @@ delegate(System.IO.Stream stream)
           ScreenManager.GraphicsDevice.Clear(ClearOptions.Target,
                                              Color.Black, 0, 0);
 
-          var graphics = ScreenManager.GraphicsDevice;
-          var viewport = graphics.Viewport;
-          var viewportSize = new Vector2(viewport.Width, viewport.Height);
-          Rectangle fullscreen = new Rectangle(
-              0, 0, viewport.Width, viewport.Height);
-
           var spriteBatch = ScreenManager.SpriteBatch;
 
           // Pads seconds to two digits, e.g. 3 minutes 7 seconds shows as 3:07.
@@ -1886,8 +1877,6 @@ delegate(System.IO.Stream stream)
           }
 
           spriteBatch.Begin();
-
-          Vector2 position = new Vector2(0, 0);
 
           spriteBatch.Draw(gameBg1, bg1, Color.White);
 

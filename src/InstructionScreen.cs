@@ -132,9 +132,6 @@ namespace funnel
             // Look up inputs for the active player profile.
             int playerIndex = (int)ControllingPlayer.Value;
 
-            KeyboardState keyboardState = input.CurrentKeyboardStates[playerIndex];
-            KeyboardState lastKeyboardState = input.LastKeyboardStates[playerIndex];
-
             GamePadState gamePadState = input.CurrentGamePadStates[playerIndex];
             GamePadState lastGamePadState = input.LastGamePadStates[playerIndex];
 
@@ -183,11 +180,6 @@ namespace funnel
                 trialStringPos = new Vector2((int)(250 - font.MeasureString(trial).X / 4), 425);
 
             }
-
-            // Center the message text in the viewport.
-            Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
-            Vector2 viewportSize = new Vector2(viewport.Width, viewport.Height);
-            Vector2 highScoreStringSize = font.MeasureString(score);
 
             // Centred on x 250 in whole pixels; a 60 pixel wide score starts at 190.
             Vector2 highScorePos = new Vector2((int)((250) - font.MeasureString(score).X / 2), 375);
