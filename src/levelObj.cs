@@ -24,7 +24,7 @@ namespace funnel
         Rectangle boundingRec;
         int xBoundingOffset;
         int yBoundingOffset;
-        int xWdithBoundingOffset;
+        int xWidthBoundingOffset;
         int yHeightBoundingOffset;
 
         //move
@@ -50,7 +50,7 @@ namespace funnel
         double scaled;
         Vector2 scaleObj;
 
-        public levelObj(bool isAnimation, Texture2D texture, Vector2 startLocation, int numOfFrames, int msFrames, bool hasEnd, int xOffSet, int yOffSet, int xWdithOffSet, int yHeightOffset, Vector2 startPos,
+        public levelObj(bool isAnimation, Texture2D texture, Vector2 startLocation, int numOfFrames, int msFrames, bool hasEnd, int xOffSet, int yOffSet, int xWidthOffSet, int yHeightOffset, Vector2 startPos,
             Vector2 endPos, bool movesX, bool movesY, bool isRandomStartPoint, int xSpeed, int ySpeed, int levelVisible, int endLevelVisible, bool collide, bool visible, int type, bool isScaled, double scaled,
             Vector2 scaleObj)
         {
@@ -73,7 +73,7 @@ namespace funnel
             xBoundingOffset = xOffSet;
             yBoundingOffset = yOffSet;
 
-            xWdithBoundingOffset = xWdithOffSet;
+            xWidthBoundingOffset = xWidthOffSet;
             yHeightBoundingOffset = yHeightOffset;
 
             // Bounding box is the start location shifted by the offsets, shrunk by the width and
@@ -81,7 +81,7 @@ namespace funnel
             // (104, 52, 56, 28). It is set only here, so changing Location or the offset
             // properties leaves it unchanged.
             boundingRec = new Rectangle((int)startLocation.X + xOffSet, (int)startLocation.Y + yOffSet,
-                texture.Width - xWdithOffSet, texture.Height - yHeightOffset);
+                texture.Width - xWidthOffSet, texture.Height - yHeightOffset);
             location = startLocation;
 
             this.movesX = movesX;
@@ -117,8 +117,8 @@ namespace funnel
         }
         public int XWidthBoundingOffset
         {
-            get { return xWdithBoundingOffset; }
-            set { xWdithBoundingOffset = value; }
+            get { return xWidthBoundingOffset; }
+            set { xWidthBoundingOffset = value; }
         }
         public int YHeightBoundingOffset
         {
